@@ -1,0 +1,86 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Soomla.Store;
+using TapsellSDK;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game as the example does and drives it with the example's commands.
+/// </summary>
+public static class Game
+{
+    public static StringBuilder Log = new StringBuilder();
+
+    public static string NewSaveFolder()
+    {
+        return Path.Combine(Path.GetTempPath(), "abnabat-test-" + Guid.NewGuid().ToString("N"));
+    }
+
+    public static void Start(string saveFolder = null, string scene = "Loading")
+    {
+        foreach (var field in typeof(StoreEvents).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+        {
+            field.SetValue(null, null);
+        }
+        Tapsell.SetAdAvailable(Scenes.InMenuAdZone, true);
+        Tapsell.SetAdAvailable(Scenes.InGameAdZone, true);
+        Engine.InstalledPackages.Clear();
+        Engine.QuitRequested = false;
+        Application.persistentDataPath = saveFolder ?? NewSaveFolder();
+        Log.Clear();
+        Engine.Print = line => Log.AppendLine(line);
+        Scenes.Register();
+        Engine.LoadScene(scene);
+        Engine.Run(1.5f);
+    }
+
+    /// <summary>
+    /// Runs the commands and returns what they printed.
+    /// </summary>
+    public static string Do(params string[] commands)
+    {
+        int from = Log.Length;
+        foreach (var command in commands)
+        {
+            Host.Command(command);
+        }
+        return Log.ToString(from, Log.Length - from);
+    }
+
+    public static string Show()
+    {
+        return Host.Show();
+    }
+
+    public static T Get<T>(string name) where T : Component
+    {
+        return Engine.Objects.First(g => g.name == name).GetComponent<T>();
+    }
+
+    /// <summary>
+    /// The first and last cell of word in the active grid, read along one of the eight directions.
+    /// </summary>
+    public static string Cells(string word)
+    {
+        var cells = Engine.Objects.Where(g => g.activeInHierarchy && g.transform.parent != null && g.transform.parent.name == "NodeHolder").ToDictionary(g => g.name, g => g.GetComponent<tk2dTextMesh>().text);
+        int side = (int)Math.Round(Math.Sqrt(cells.Count));
+        for (int x = 0; x < side; x++)
+            for (int y = 0; y < side; y++)
+                for (int dx = -1; dx <= 1; dx++)
+                    for (int dy = -1; dy <= 1; dy++)
+                    {
+                        int i = 0;
+                        while (i < word.Length && cells.ContainsKey((x + dx * i) + "," + (y + dy * i)) && cells[(x + dx * i) + "," + (y + dy * i)] == word[i].ToString() && (dx != 0 || dy != 0))
+                            i++;
+                        if (i == word.Length)
+                            return x + "," + y + " " + (x + dx * (i - 1)) + "," + (y + dy * (i - 1));
+                    }
+        return null;
+    }
+}
