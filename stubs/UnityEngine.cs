@@ -500,7 +500,7 @@ namespace UnityEngine
 
         internal static void Report(Exception e)
         {
-            var trace = (e.StackTrace ?? string.Empty).Split('\n')[0].Trim();
+            var trace = (e.StackTrace ?? string.Empty).Split('\n')[0].Split('[')[0].Trim();
             Print(e.GetType().Name + ": " + e.Message + (trace.Length > 0 ? " (" + trace + ")" : string.Empty));
         }
 

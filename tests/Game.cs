@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -22,7 +23,7 @@ public static class Game
         return Path.Combine(Path.GetTempPath(), "abnabat-test-" + Guid.NewGuid().ToString("N"));
     }
 
-    public static void Start(string saveFolder = null, string scene = "Loading")
+    public static void Start(string saveFolder = null, string scene = "Loading", float seconds = 1.5f, string installed = null)
     {
         foreach (var field in typeof(StoreEvents).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
         {
@@ -31,13 +32,66 @@ public static class Game
         Tapsell.SetAdAvailable(Scenes.InMenuAdZone, true);
         Tapsell.SetAdAvailable(Scenes.InGameAdZone, true);
         Engine.InstalledPackages.Clear();
+        if (installed != null)
+        {
+            Engine.InstalledPackages.Add(installed);
+        }
         Engine.QuitRequested = false;
         Application.persistentDataPath = saveFolder ?? NewSaveFolder();
         Log.Clear();
         Engine.Print = line => Log.AppendLine(line);
         Scenes.Register();
         Engine.LoadScene(scene);
-        Engine.Run(1.5f);
+        Engine.Run(seconds);
+    }
+
+    /// <summary>
+    /// A returning player who has completed the first levels.
+    /// </summary>
+    public static string Player(int levelsCompleted)
+    {
+        var folder = NewSaveFolder();
+        Start(folder);
+        for (int i = 1; i <= levelsCompleted; i++)
+        {
+            Manager.Instance.LevelCompleted(i);
+        }
+        Start(folder);
+        return folder;
+    }
+
+    public static int Candies
+    {
+        get { return Manager.Instance.ShowCoinsCount(); }
+    }
+
+    public static List<string> Words
+    {
+        get { return Get<Player>("GameCamera").Words; }
+    }
+
+    /// <summary>
+    /// Drags over every word left in the grid.
+    /// </summary>
+    public static void Solve()
+    {
+        foreach (var word in Words.ToList())
+        {
+            Do("drag " + Cells(word));
+        }
+    }
+
+    /// <summary>
+    /// A seed for Random.InitState whose first Random.Range(0, 10) meets the rule.
+    /// </summary>
+    public static int Seed(Func<int, bool> rule)
+    {
+        int seed = 0;
+        while (!rule(new System.Random(seed).Next(10)))
+        {
+            seed++;
+        }
+        return seed;
     }
 
     /// <summary>
@@ -55,6 +109,15 @@ public static class Game
 
     public static string Show()
     {
+        return Host.Show();
+    }
+
+    /// <summary>
+    /// Runs the commands and returns what the screen shows then.
+    /// </summary>
+    public static string Screen(params string[] commands)
+    {
+        Do(commands);
         return Host.Show();
     }
 
