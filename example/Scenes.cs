@@ -83,7 +83,7 @@ public static class Scenes
         manager.EditorCamera = BuildEditor();
         manager.UpdateCamera = Camera("UpdateCamera");
         Button("UpdateBtn", manager.UpdateCamera, manager, "UpdateGame");
-        Text("UpdateText", manager.UpdateCamera, "نسخه جدید بازی را نصب کنید");
+        Text("UpdateText", manager.UpdateCamera, NBidi.NBidi.LogicalToVisual("نسخه جدید بازی را نصب کنید"));
     }
 
     private static Transform BuildMenu(Manager manager)
@@ -105,7 +105,7 @@ public static class Scenes
         menu.JoorinoAngel = Button("JoorinoAngel", camera, null, "Pressed", active: false).transform;
         menu.JoorinoAngel.localPosition = new Vector3(2, -4);
         var angel = menu.JoorinoAngel.gameObject.AddComponent<Angel>();
-        angel.Text = Text("AngelText", menu.JoorinoAngel, "جنگولک را نصب کن و 1000 آبنبات بگیر").transform;
+        angel.Text = Text("AngelText", menu.JoorinoAngel, NBidi.NBidi.LogicalToVisual("جنگولک را نصب کن و 1000 آبنبات بگیر")).transform;
         angel.PopUp = menu.JoorinoPopUp.gameObject;
         return camera;
     }
@@ -126,6 +126,8 @@ public static class Scenes
             button.gameObject.AddComponent<LevelBtn>().Cam = levels;
             Text("Number", button.transform, (i + 1).ToString()).gameObject.AddComponent<Renderer>();
         }
+        Button("EditorBtn", camera, manager, "GoToEditor");
+        Button("LocalLevelBtn", camera, manager, "GoToLocalLevel");
         return camera;
     }
 
@@ -273,7 +275,7 @@ public static class Scenes
         editor.KeyBoard = keyboard;
         editor.Tutorial = Obj("Tutorial", camera, false);
         editor.Steps = new[] { "عنوان جدول را بنویس", "کلمه ها را بنویس", "جدول را بررسی و ثبت کن" }
-            .Select((text, i) => Text("Step" + (i + 1), editor.Tutorial.transform, text, false).gameObject).ToArray();
+            .Select((text, i) => Text("Step" + (i + 1), editor.Tutorial.transform, NBidi.NBidi.LogicalToVisual(text), false).gameObject).ToArray();
         Button("NextStepBtn", editor.Tutorial.transform, editor, "NextStepPressed");
         return camera;
     }

@@ -182,6 +182,15 @@ public class Manager : MonoBehaviour
         UpdateCamera.gameObject.SetActive(true);
     }
 
+    public void GoToEditor()
+    {
+        MenuCamera.gameObject.SetActive(false);
+        LevelsCamera.gameObject.SetActive(false);
+        GameCamera.gameObject.SetActive(false);
+
+        EditorCamera.gameObject.SetActive(true);
+    }
+
     public void GoToMenu()
     {
         CheckAd(InMenuAdZone, true);
@@ -245,6 +254,23 @@ public class Manager : MonoBehaviour
         GameCamera.GetComponent<LevelLoader>().Load(myLevels[levelNum]);
 
         videoForHint = false;
+    }
+
+    public void GoToLocalLevel()
+    {
+        // Plays the puzzle saved by the editor, if there is one.
+        if (GameStats.MyGlobal.LocalLevelCreated)
+        {
+            MenuCamera.gameObject.SetActive(false);
+            LevelsCamera.gameObject.SetActive(false);
+            GameCamera.gameObject.SetActive(false);
+            EditorCamera.gameObject.SetActive(false);
+
+            GameCamera.gameObject.SetActive(true);
+            GameCamera.GetComponent<LevelLoader>().LoadOthers(GameStats.MyGlobal.LocalLevelWords.Count, GameStats.MyGlobal.LocalLevelTitle, GameStats.MyGlobal.LocalLevelWords.ToArray());
+
+            videoForHint = false;
+        }
     }
 
     public void ReOpenGame(string levelNum)

@@ -39,6 +39,7 @@ public class StoreEventHandler {
 	/// toast.
 	/// </summary>
 	public void onMarketPurchase(PurchasableVirtualItem pvi, string payload, Dictionary<string, string> extra) {
+		Manager.Instance.PurchaseDone();
 		switch (pvi.ID){
             case "Abnabat_Pack1":
                 // Coins by pack: 1000, 2200, 6000 and 13000. The toast text repeats each amount,

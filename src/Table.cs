@@ -296,13 +296,6 @@ public class Table : MonoBehaviour {
 			List<string> currWords = new List<string>(Words);
 
 			List<Letter[]> letters = new List<Letter[]>();
-			// Always drops the first 17 entries of Words before placing any, so Words must hold
-			// more than 17 entries or RemoveAt(0) throws; only the words after index 16 are laid
-			// into the grid.
-			for(int j=0; j<17; j++)
-			{
-				currWords.RemoveAt(0);
-			}
 			//While there are words remaining to fit
 			bool failed = false;
 			while(currWords.Count > 0)

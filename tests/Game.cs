@@ -131,6 +131,15 @@ public static class Game
     /// </summary>
     public static string Cells(string word)
     {
+        var match = Matches(word).FirstOrDefault();
+        return match == null ? null : match[0] + "," + match[1] + " " + match[2] + "," + match[3];
+    }
+
+    /// <summary>
+    /// Each place word stands in the active grid, as first and last cell: x1, y1, x2, y2.
+    /// </summary>
+    public static IEnumerable<int[]> Matches(string word)
+    {
         var cells = Engine.Objects.Where(g => g.activeInHierarchy && g.transform.parent != null && g.transform.parent.name == "NodeHolder").ToDictionary(g => g.name, g => g.GetComponent<tk2dTextMesh>().text);
         int side = (int)Math.Round(Math.Sqrt(cells.Count));
         for (int x = 0; x < side; x++)
@@ -142,8 +151,7 @@ public static class Game
                         while (i < word.Length && cells.ContainsKey((x + dx * i) + "," + (y + dy * i)) && cells[(x + dx * i) + "," + (y + dy * i)] == word[i].ToString() && (dx != 0 || dy != 0))
                             i++;
                         if (i == word.Length)
-                            return x + "," + y + " " + (x + dx * (i - 1)) + "," + (y + dy * (i - 1));
+                            yield return new[] { x, y, x + dx * (i - 1), y + dy * (i - 1) };
                     }
-        return null;
     }
 }

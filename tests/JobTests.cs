@@ -268,3 +268,94 @@ public class JobTests
         Assert.Equal("3.1.0", TapsellSettings.getLatestPluginVersion());
     }
 }
+
+public class JoinTests
+{
+    private static void Type(string field, string word)
+    {
+        Game.Do("tap " + field);
+        foreach (var letter in word)
+        {
+            Engine.Find(letter == ' ' ? "SpaceKey" : "Key_" + letter).GetComponent<tk2dButton>().Tap();
+        }
+    }
+
+    [Fact]
+    public void Job16_EditorChecksThenSavesThePuzzleLocally()
+    {
+        Game.Start();
+        var show = Game.Screen("tap StartBtn", "tap EditorBtn");
+        Assert.Contains("Step1: " + NBidi.NBidi.LogicalToVisual("عنوان جدول را بنویس"), show);
+        Assert.Contains("Step3", Game.Screen("tap NextStepBtn", "tap NextStepBtn"));
+        Assert.DoesNotContain("NextStepBtn", Game.Screen("tap NextStepBtn"));
+        Assert.Contains("Toast: موضوع جدول را بنویسید!", Game.Do("tap CheckBtn"));
+        Type("Title", "میوه تازه");
+        Assert.Contains("Toast: حداقل یک کلمه باید نوشته شود!", Game.Do("tap CheckBtn"));
+        Type("Word0", "سیبب");
+        Game.Do("tap DeleteKey");
+        Type("Word1", "انار");
+        Assert.Contains("Word1: انار\n", Game.Show());
+        Assert.DoesNotContain("SpaceKey", Game.Show());
+        Assert.Contains("CheckText: " + NBidi.NBidi.LogicalToVisual("ثبت جدول"), Game.Screen("tap CheckBtn"));
+        Game.Do("tap CheckBtn");
+        Assert.StartsWith("[LevelsCamera]", Game.Show());
+        var saved = new Stats { Key = System.Text.Encoding.ASCII.GetBytes("StandInSaveKey16") };
+        Assert.True(saved.LoadFromDisk());
+        Assert.Equal("میوه تازه", saved.MyGlobal.LocalLevelTitle);
+        Assert.Equal(new[] { "سیب", "انار" }, saved.MyGlobal.LocalLevelWords);
+    }
+
+    [Fact]
+    public void Job16_EditorRefusesWordsThatCannotFit()
+    {
+        Game.Start();
+        Game.Do("tap StartBtn", "tap EditorBtn");
+        Type("Title", "حروف");
+        for (int i = 0; i < 8; i++)
+        {
+            Type("Word" + i, string.Concat(Scenes.Letters.Skip(i * 3).Take(9)));
+        }
+        Random.InitState(1);
+        Assert.Contains("Toast: کلمات انتخاب شده برای ساخت جدول مناسب نیستند!", Game.Do("tap CheckBtn"));
+    }
+
+    [Fact]
+    public void Job17_TheSavedPuzzleIsPlayed()
+    {
+        var folder = Game.NewSaveFolder();
+        Game.Start(folder);
+        Assert.StartsWith("[LevelsCamera]", Game.Screen("tap StartBtn", "tap LocalLevelBtn"));
+        Manager.Instance.SaveLocalLevel("میوه", new[] { "سیب", "انار", "گیلاس" });
+        Game.Start(folder);
+        Game.Do("tap StartBtn", "tap LocalLevelBtn", "wait 1");
+        Assert.Equal(new[] { "سیب", "انار", "گیلاس" }, Game.Words);
+        Game.Solve();
+        Assert.Contains("PopUpText: " + NBidi.NBidi.LogicalToVisual("آفرین!"), Game.Show());
+    }
+
+    [Fact]
+    public void Job19_TableMakesAGridOfItsWordsForItsDifficulty()
+    {
+        foreach (var difficulty in new[] { 1, 9 })
+        {
+            Scenes.TableDifficulty = difficulty;
+            Game.Start(scene: "Table");
+            Game.Do("key Space");
+            var words = Game.Get<Table>("TableCamera").Words;
+            Assert.All(words, w => Assert.Contains(Game.Matches(w), m => difficulty == 1 ? m[0] == m[2] || m[1] == m[3] : m[0] != m[2] && m[1] != m[3]));
+            Game.Do("drag " + Game.Cells(words[0]));
+            Assert.Contains("Answer1: 1", Game.Show());
+            Assert.Equal(1 + words[0].Length, Game.Show().Count(c => c == '['));
+        }
+    }
+
+    [Fact]
+    public void PaidPurchaseStopsTheBanner()
+    {
+        Game.Start();
+        Assert.Contains("Banner shown", Game.Do("tap StartBtn", "key Escape"));
+        StoreInventory.PayNextPurchase();
+        Game.Do("tap ShopBtn", "tap Item1", "tap ShopCloseBtn");
+        Assert.DoesNotContain("Banner shown", Game.Do("tap StartBtn"));
+    }
+}
