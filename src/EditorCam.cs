@@ -192,7 +192,7 @@ public class EditorCam : MonoBehaviour {
 			// happens either way.
 			if(Manager.Instance.IsConnected() && Manager.Instance.AccountNumber() != 0) {
 				SaveData _saveData = new SaveData();
-				Debug.Log(_saveData.Save("YOUR_APP_ID", Manager.Instance.AccountNumber(), "Password", "LocalTable", "Created at "+DateTime.Now, 0, Encoding.UTF8.GetBytes(data), Encoding.ASCII.GetBytes("MYWORDS")));
+				Debug.Log(_saveData.Save("Abnabat", Manager.Instance.AccountNumber(), "Password", "LocalTable", "Created at "+DateTime.Now, 0, Encoding.UTF8.GetBytes(data), Encoding.ASCII.GetBytes("MYWORDS")));
 			}
 
 			Manager.Instance.SaveLocalLevel(selectedTitle, words.ToArray());
