@@ -32,7 +32,14 @@ public static class Program
             {
                 Engine.Print("> " + line);
             }
-            Host.Command(line);
+            try
+            {
+                Host.Command(line);
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException)
+            {
+                Engine.Print(e.Message);
+            }
         }
     }
 }

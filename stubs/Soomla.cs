@@ -31,24 +31,17 @@ namespace Soomla.Store
 
     public class PurchaseWithMarket : PurchaseType
     {
-        public string ProductId;
-        public double Price;
-
         public PurchaseWithMarket(string productId, double price)
         {
-            ProductId = productId;
-            Price = price;
         }
     }
 
     public class VirtualItem : SoomlaEntity
     {
-        public string Name;
     }
 
     public class PurchasableVirtualItem : VirtualItem
     {
-        public PurchaseType PurchaseType;
     }
 
     public class VirtualGood : PurchasableVirtualItem
@@ -59,9 +52,7 @@ namespace Soomla.Store
     {
         public SingleUseVG(string name, string description, string itemId, PurchaseType purchaseType)
         {
-            Name = name;
             ID = itemId;
-            PurchaseType = purchaseType;
         }
     }
 

@@ -9,21 +9,15 @@ namespace TapsellSDK
     public class TapsellAd
     {
         public string adId;
-        public string zoneId;
     }
 
     public class TapsellError
     {
-        public string zoneId;
-        public string error;
     }
 
     public class TapsellAdFinishedResult
     {
-        public string adId;
-        public string zoneId;
         public bool completed;
-        public bool rewarded;
     }
 
     public class TapsellShowOptions
@@ -39,7 +33,7 @@ namespace TapsellSDK
     {
         private static Action<TapsellAdFinishedResult> rewardListener;
         private static HashSet<string> zonesWithoutAd = new HashSet<string>();
-        private static Dictionary<string, string> adZones = new Dictionary<string, string>();
+        private static int ads;
 
         /// <summary>
         /// For tests only: whether the zone has an ad to give.
@@ -73,15 +67,13 @@ namespace TapsellSDK
                 onNoAdAvailable(zoneId);
                 return;
             }
-            var adId = "ad" + (adZones.Count + 1);
-            adZones[adId] = zoneId;
-            onAdAvailable(new TapsellAd { adId = adId, zoneId = zoneId });
+            onAdAvailable(new TapsellAd { adId = zoneId + "-ad" + ++ads });
         }
 
         public static void showAd(string adId, TapsellShowOptions showOptions)
         {
             Engine.Print("Ad shown: " + adId);
-            rewardListener(new TapsellAdFinishedResult { adId = adId, zoneId = adZones[adId], completed = true, rewarded = true });
+            rewardListener(new TapsellAdFinishedResult { completed = true });
         }
     }
 }
