@@ -2,6 +2,7 @@
 // drags, swipes and keys, runs the frames, and prints what the screen shows.
 using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -9,6 +10,14 @@ using UnityEngine;
 public static class Host
 {
     public const string Usage = "Commands: tap NAME | drag X,Y X,Y | swipe DY | key Escape|Space | wait SECONDS | install PACKAGE | focus | send OBJECT METHOD [ARG] | show | quit";
+
+    /// <summary>
+    /// The apps installed on the stand-in phone, kept in the player's save folder as a phone keeps them.
+    /// </summary>
+    public static string InstalledApps
+    {
+        get { return Path.Combine(Application.persistentDataPath, "InstalledApps.txt"); }
+    }
 
     /// <summary>
     /// Runs one command, then about a second of game time.
@@ -52,6 +61,8 @@ public static class Host
                 break;
             case "install/2":
                 Engine.InstalledPackages.Add(words[1]);
+                Directory.CreateDirectory(Application.persistentDataPath);
+                File.WriteAllLines(InstalledApps, Engine.InstalledPackages);
                 Engine.Print("Installed " + words[1]);
                 break;
             case "focus/1":

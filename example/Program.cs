@@ -3,6 +3,7 @@
 // Settings from the environment: ABNABAT_DATA (the save folder), ABNABAT_DEVICE_ID and
 // ABNABAT_DEVICE_MODEL (the stand-in phone), ABNABAT_VERSION (the game's version).
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -14,6 +15,10 @@ public static class Program
         SystemInfo.deviceUniqueIdentifier = Environment.GetEnvironmentVariable("ABNABAT_DEVICE_ID") ?? SystemInfo.deviceUniqueIdentifier;
         SystemInfo.deviceModel = Environment.GetEnvironmentVariable("ABNABAT_DEVICE_MODEL") ?? SystemInfo.deviceModel;
         Application.version = Environment.GetEnvironmentVariable("ABNABAT_VERSION") ?? Application.version;
+        if (File.Exists(Host.InstalledApps))
+        {
+            Engine.InstalledPackages.UnionWith(File.ReadAllLines(Host.InstalledApps));
+        }
         string scene = args.Length > 0 ? args[0] : "Loading";
         Scenes.LoadTestIds = args.Skip(1).Select(int.Parse).ToArray();
         Scenes.TableDifficulty = scene == "Table" && args.Length > 1 ? int.Parse(args[1]) : 1;
