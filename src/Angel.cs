@@ -45,7 +45,7 @@ public class Angel : MonoBehaviour {
 		if(moveRight) {
 			transform.position += Vector3.right * Time.deltaTime * MoveSpeed;
 			
-			if(transform.position.x >= firstX * 3) {
+			if(transform.position.x >= firstX + 3) {
 				moveRight = false;
 				gameObject.SetActive(false);
 			}

@@ -20,15 +20,18 @@ public class KeyBoardBase : MonoBehaviour {
 
 	/// <summary>
 	/// Slides to local y 1.45 when shown or −1.45 when hidden, moving MoveSpeed every 0.01 s, then
-	/// snaps exactly. isUp changes at once, before the motion finishes.
+	/// snaps exactly. isUp changes at once, before the motion finishes; a slide still under way is
+	/// stopped first.
 	/// </summary>
 	public void Show() {
+		StopAllCoroutines();
 		StartCoroutine(Move(1.45f));
 		
 		isUp = true;
 	}
 
 	public void Hide() {
+		StopAllCoroutines();
 		StartCoroutine(Move(-1.45f));
 
 		isUp = false;

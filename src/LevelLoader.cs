@@ -596,11 +596,13 @@ public class LevelLoader : MonoBehaviour
                     var nextX = 0;
                     var nextY = 0;
                     var f = false;
+                    var tried = 0;
                     do
                     {
-                        // Redraws until a step lands on a cell not yet used by this word; if all
-                        // four neighbours are taken this loops forever.
+                        // Redraws until a step lands on a cell not yet used by this word, or until
+                        // all four neighbours have been drawn and all are taken.
                         num = UnityEngine.Random.Range(0, 4);
+                        tried |= 1 << num;
                         f = false;
                         switch (num)
                         {
@@ -629,7 +631,10 @@ public class LevelLoader : MonoBehaviour
                                 break;
                             }
                         }
-                    } while (f);
+                    } while (f && tried != 15);
+                    // Boxed in: the next step goes off the grid, so the caller rejects this path.
+                    if (f)
+                        nextX = -1;
                     currentPoint.X = nextX;
                     currentPoint.Y = nextY;
                 }

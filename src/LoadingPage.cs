@@ -38,12 +38,11 @@ public class LoadingPage : MonoBehaviour
         {
             StartGame();
         }
-        // Updates the title when LevelNumber changes while shown, this time counting the player's
-        // words instead of WordsCount.
+        // Updates the title when LevelNumber changes while shown.
         if (showingLevelNumber != LevelNumber)
         {
             showingLevelNumber = LevelNumber;
-            Text.text = NBidi.NBidi.LogicalToVisual(MyPlayer.Theme + "   (" + MyPlayer.Words.Count + " کلمه)");
+            Text.text = NBidi.NBidi.LogicalToVisual(MyPlayer.Theme + "   (" + WordsCount + " کلمه)");
         }
     }
 

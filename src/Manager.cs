@@ -141,12 +141,12 @@ public class Manager : MonoBehaviour
         else
         {
             connected = true;
-            string[] splitter = new string[] { "\r\n" };
+            string[] splitter = new string[] { "\r\n", "\n" };
             string[] lines = www.text.Split(splitter, System.StringSplitOptions.None);
             // Only the first two lines of the response are read: line 0 is compared with the app
-            // version and line 1 must be "1" to force the update screen. A one-line response makes
-            // lines[1] throw here.
-            if (lines[0] != Application.version && lines[1] == "1")
+            // version and line 1 must be "1" to force the update screen; a one-line response
+            // forces nothing.
+            if (lines[0] != Application.version && lines.Length > 1 && lines[1] == "1")
             {
                 GoToUpdate();
             }

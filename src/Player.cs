@@ -123,7 +123,7 @@ public class Player : MonoBehaviour {
                             SoundManager.Instance.PlaySound("Click10");
                             
                         }
-                    } else if (selectCounter == 1) {
+                    } else if (selectCounter == 1 && hitInfo.collider.name == NextPointInDir(lastSelected, FindDir(lastSelected, hitInfo.collider.name))) {
                         selectedDir = FindDir(lastSelected, hitInfo.collider.name);
                         lastSelected = hitInfo.collider.name;
                         nodes[lastSelected].transform.Find("Node/Back").GetComponent<tk2dBaseSprite>().color = this.EpisodeColour[this.LevelEpisode - 1].PressedNodeBack;
@@ -497,6 +497,8 @@ public class Player : MonoBehaviour {
         this.PopUp.gameObject.SetActive(false);
 
         if (!Manager.Instance.IsJoined() && Manager.Instance.ShowLastCompletedLevel() >= 15 && Random.Range(0, 10) <= 1) {
+            if (addCandy)
+                Manager.Instance.AddCoins(Manager.Instance.ShowCoinsPerlevelCount());
             this.TelegramPopUp.gameObject.SetActive(true);
         } else if (addCandy) {
             Manager.Instance.AddCoins(Manager.Instance.ShowCoinsPerlevelCount());

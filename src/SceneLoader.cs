@@ -25,7 +25,7 @@ public class SceneLoader : MonoBehaviour
             yield return null;
         }
 
-        Destroy(this);
+        Destroy(gameObject);
     }
 
     /// <summary>

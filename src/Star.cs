@@ -26,8 +26,9 @@ public class Star : MonoBehaviour
 
     void OnDisable()
     {
-        // Restores the resting x so the next enable offsets from the same point.
+        // Restores the resting x and full size so the next enable starts from the same state.
         transform.position = new Vector3(firstX, transform.position.y, transform.position.z);
+        transform.localScale = Vector3.one;
     }
 
     // Update is called once per frame

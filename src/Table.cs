@@ -224,10 +224,10 @@ public class Table : MonoBehaviour {
 
 					selectCounter ++;
 				}
-				else if(selectCounter == 1)
+				else if(selectCounter == 1 && hitInfo.collider.name == NextPointInDir(lastSelected, FindDir(lastSelected, hitInfo.collider.name)))
 				{
-					// The second cell fixes the drag direction; after that only the next cell
-					// along it is accepted, so a selection is always a straight line.
+					// The second cell, next to the first, fixes the drag direction; after that only
+					// the next cell along it is accepted, so a selection is always a straight line.
 					selectedDir = FindDir(lastSelected, hitInfo.collider.name);
 
 					lastSelected = hitInfo.collider.name;

@@ -209,15 +209,16 @@ public class JobTests
         Game.Solve();
         Random.InitState(Game.Seed(r => r <= 1));
         Assert.Contains("JoinBtn", Game.Screen("tap NextLevel"));
+        Assert.Equal(40, Game.Candies);
         Assert.Contains("OpenURL https://telegram.me/joinchat/", Game.Do("tap JoinBtn"));
-        Assert.Equal(520, Game.Candies);
+        Assert.Equal(540, Game.Candies);
 
         Game.Do("wait 2", "tap Level18", "wait 1");
         Game.Solve();
         Assert.Contains("VideoSkipBtn", Game.Screen("tap NextLevel"));
-        Assert.Equal(540, Game.Candies);
-        Assert.StartsWith("[LevelsCamera]", Game.Screen("tap VideoShowBtn"));
         Assert.Equal(560, Game.Candies);
+        Assert.StartsWith("[LevelsCamera]", Game.Screen("tap VideoShowBtn"));
+        Assert.Equal(580, Game.Candies);
     }
 
     [Fact]
@@ -296,6 +297,14 @@ public class JoinTests
         Type("Word1", "انار");
         Assert.Contains("Word1: انار\n", Game.Show());
         Assert.DoesNotContain("SpaceKey", Game.Show());
+        Game.Do("tap Word1");
+        var word2 = Engine.Find("Word2").GetComponent<tk2dButton>();
+        word2.Tap();
+        Engine.Frame();
+        Engine.Frame();
+        word2.Tap();
+        Game.Do("wait 1");
+        Assert.Equal(-1.45f, Game.Get<KeyBoardBase>("KeyBoard").transform.localPosition.y);
         Assert.Contains("CheckText: " + NBidi.NBidi.LogicalToVisual("ثبت جدول"), Game.Screen("tap CheckBtn"));
         Game.Do("tap CheckBtn");
         Assert.StartsWith("[LevelsCamera]", Game.Show());
