@@ -150,7 +150,7 @@ public class EditorCam : MonoBehaviour {
 		// Checking needs a title and at least one non-empty word.
 		if(CheckBtn.CurrentSprite.name == "TableCheckButton") {
 			if(selectedTitle == string.Empty) {
-				UnityAndroid.MakeToast("موضوع جدول را بنویسید!", 1);
+				UnityAndroid.MakeToast("موضوع جدول را بنویسید!", Toast.LENGTH_LONG);
 				return;
 			}
 			
@@ -159,7 +159,7 @@ public class EditorCam : MonoBehaviour {
 				if(selectedWords[i] != string.Empty)
 					hasWrongWord = false;
 			if(hasWrongWord) {
-				UnityAndroid.MakeToast("حداقل یک کلمه باید نوشته شود!", 1);
+				UnityAndroid.MakeToast("حداقل یک کلمه باید نوشته شود!", Toast.LENGTH_LONG);
 				return;
 			}
 			
@@ -177,7 +177,7 @@ public class EditorCam : MonoBehaviour {
 				CheckBtn.SetSprite("PopupOkButton");
 			}
 			else
-				UnityAndroid.MakeToast("کلمات انتخاب شده برای ساخت جدول مناسب نیستند!", 1);
+				UnityAndroid.MakeToast("کلمات انتخاب شده برای ساخت جدول مناسب نیستند!", Toast.LENGTH_LONG);
 		}
 		else {
 			List<string> words = new List<string>();
@@ -286,23 +286,23 @@ public class EditorCam : MonoBehaviour {
 		List<Point> points = new List<Point>(AllPoints(length));
 		while(points.Count > 0) {
 			int selected = UnityEngine.Random.Range(0, points.Count);
-			Letter[] v = Construct(points[selected], dir, word, length);
+			Letter[] placement = Construct(points[selected], dir, word, length);
 			bool ok = true;
-			for(int i = 0; i < v.Length; i ++) {
-				if(v[i].X < 0 || v[i].X >= length || v[i].Y < 0 || v[i].Y >= length) {
+			for(int i = 0; i < placement.Length; i ++) {
+				if(placement[i].X < 0 || placement[i].X >= length || placement[i].Y < 0 || placement[i].Y >= length) {
 					ok = false;
 					break;
 				}
 				for(int j = 0; j < letters.Length; j ++) {
-					Point[] test = letters[j].Select(t => new Point(t.X, t.Y)).ToArray();
-					int index = test.ToList().FindIndex(t => t.X == v[i].X && t.Y == v[i].Y);
+					Point[] cells = letters[j].Select(t => new Point(t.X, t.Y)).ToArray();
+					int index = cells.ToList().FindIndex(t => t.X == placement[i].X && t.Y == placement[i].Y);
 					if(index != -1)
-						if(v[i]._Letter != letters[j][index]._Letter)
+						if(placement[i]._Letter != letters[j][index]._Letter)
 							ok = false;
 				}
 			}
 			if(ok) {
-				return v;
+				return placement;
 			}
 			points.RemoveAt(selected);
 		}
@@ -324,18 +324,18 @@ public class EditorCam : MonoBehaviour {
 	/// </summary>
 	private Letter[] Construct(Point p, Direction dir, string word, int length) {
 		Letter[] result = new Letter[word.Length];
-		Point q = p;
+		Point current = p;
 		for(int i = 0; i < word.Length; i ++) {
-			result[i] = new Letter(word[i], q);
+			result[i] = new Letter(word[i], current);
 			switch(dir) {
-			case Direction.E: q.X ++; break;
-			case Direction.N: q.Y --; break;
-			case Direction.Ne: q.Y --; q.X ++; break;
-			case Direction.Nw: q.Y --; q.X --; break;
-			case Direction.S: q.Y ++; break;
-			case Direction.Se: q.Y ++; q.X ++; break;
-			case Direction.Sw: q.Y ++; q.X --; break;
-			case Direction.W: q.X --; break;
+			case Direction.E: current.X ++; break;
+			case Direction.N: current.Y --; break;
+			case Direction.Ne: current.Y --; current.X ++; break;
+			case Direction.Nw: current.Y --; current.X --; break;
+			case Direction.S: current.Y ++; break;
+			case Direction.Se: current.Y ++; current.X ++; break;
+			case Direction.Sw: current.Y ++; current.X --; break;
+			case Direction.W: current.X --; break;
 			}
 		}
 		return result;

@@ -258,7 +258,7 @@ public class LevelLoader : MonoBehaviour
                     var dirCount = new List<Direction>();
                    
                     /* Random Direction Generator */
-                    int k2 = 0; //just index
+                    int directionIndex = 0; //just index
                     // Hands out directions without repeats until every allowed one is used, then
                     // refills, so with 4 directions and 6 words each direction is used once before
                     // any repeats.
@@ -271,9 +271,9 @@ public class LevelLoader : MonoBehaviour
                             for (var l2 = 0; l2 < availableDirs.Count; l2++)
                                 dirCount.Add(availableDirs[l2]);
                         }
-                        k2 = UnityEngine.Random.Range(0, dirCount.Count); //random number for available direction
-                        dirs.Add(dirCount[k2]);
-                        dirCount.RemoveAt(k2);
+                        directionIndex = UnityEngine.Random.Range(0, dirCount.Count); //random number for available direction
+                        dirs.Add(dirCount[directionIndex]);
+                        dirCount.RemoveAt(directionIndex);
 
                     }
                     var failed = false;
@@ -286,15 +286,15 @@ public class LevelLoader : MonoBehaviour
                             dir = availableDirs[UnityEngine.Random.Range(0, availableDirs.Count)];
                         // Always takes the last remaining word; dirs is consumed from the front,
                         // so the direction pairing is positional only.
-                        var l = NextFixedDir(construct.ToArray(), wordLst[wordLst.Count - 1], size, dir);
-                        if (l == null) 
+                        var current = NextFixedDir(construct.ToArray(), wordLst[wordLst.Count - 1], size, dir);
+                        if (current == null) 
                         {
                             failed = true;
                             break;
                         }
                         else
                         {
-                            construct.Add(l);
+                            construct.Add(current);
                             wordLst.RemoveAt(wordLst.Count - 1);
                             // Consumed even in random-direction passes so dirs stays the same
                             // length as wordLst.
@@ -303,8 +303,7 @@ public class LevelLoader : MonoBehaviour
 
                     }
                     if (!failed) {
-                        var grid = From(construct.ToArray(), size);
-                            return grid;
+                            return From(construct.ToArray(), size);
                         }
                 }
                 ++i;
@@ -361,15 +360,15 @@ public class LevelLoader : MonoBehaviour
                         dir = dirs[0];
                     else
                         dir = availableDirs[UnityEngine.Random.Range(0, availableDirs.Count)];
-                    var l = NextFixedDir(construct.ToArray(), wordLst[wordLst.Count - 1], size, dir);
-                    if (l == null)
+                    var current = NextFixedDir(construct.ToArray(), wordLst[wordLst.Count - 1], size, dir);
+                    if (current == null)
                     {
                         failed = true;
                         break;
                     }
                     else
                     {
-                        construct.Add(l);
+                        construct.Add(current);
                         wordLst.RemoveAt(wordLst.Count - 1);
                         dirs.RemoveAt(0);
                     }
@@ -377,8 +376,7 @@ public class LevelLoader : MonoBehaviour
                 }
                 if (!failed)
                 {
-                    var grid = From(construct.ToArray(), size);
-                    return grid;
+                    return From(construct.ToArray(), size);
                 }
             
         }
@@ -404,22 +402,22 @@ public class LevelLoader : MonoBehaviour
                 var pos = dirCount[UnityEngine.Random.Range(0, dirCount.Count())];
                 var dir = dirLst[dirLst.IndexOf((Direction)pos)];
 
-                var a = Construct(lst[point], dir, word, length);
+                var placement = Construct(lst[point], dir, word, length);
                 var flag = true;
-                for (var i = 0; i < a.Length; i++)
+                for (var i = 0; i < placement.Length; i++)
                 {
-                    if ((a[i].X < 0) || (a[i].X >= length) || (a[i].Y < 0) || (a[i].Y >= length))
+                    if ((placement[i].X < 0) || (placement[i].X >= length) || (placement[i].Y < 0) || (placement[i].Y >= length))
                     {
                         flag = false;
                         break;
                     }
                     for (var l = 0; l < letters.Length; l++)
                     {
-                        var t = letters[l].Select(t2 => new Point(t2.X, t2.Y)).ToArray();
-                        var idx = t.ToList().FindIndex(t2 => ((t2.X == a[i].X) && (t2.Y == a[i].Y)));
+                        var cells = letters[l].Select(t2 => new Point(t2.X, t2.Y)).ToArray();
+                        var idx = cells.ToList().FindIndex(t2 => ((t2.X == placement[i].X) && (t2.Y == placement[i].Y)));
                         if (idx != -1)
                         {
-                            if (!commonLetters || (a[i]._Letter != letters[l][idx]._Letter))
+                            if (!commonLetters || (placement[i]._Letter != letters[l][idx]._Letter))
                             {
                                 flag = false;
                             }
@@ -428,10 +426,9 @@ public class LevelLoader : MonoBehaviour
                 }
                 if (flag)
                 {
-                    return a;
+                    return placement;
                 }
                 dirLst.Remove((Direction)pos);
-                var currentDir = pos;
                 for (var i = dirCount.Count - 1; i >= 0; i--)
                 {
                     if (dirCount[i] == pos)
@@ -457,11 +454,11 @@ public class LevelLoader : MonoBehaviour
         {
             var point = UnityEngine.Random.Range(0, lst.Count);
             
-            var a = Construct(lst[point], dir, word, length);
+            var placement = Construct(lst[point], dir, word, length);
             var flag = true;
-            for (var i = 0; i < a.Length; i++)
+            for (var i = 0; i < placement.Length; i++)
             {
-                if ((a[i].X < 0) || (a[i].X >= length) || (a[i].Y < 0) || (a[i].Y >= length))
+                if ((placement[i].X < 0) || (placement[i].X >= length) || (placement[i].Y < 0) || (placement[i].Y >= length))
                 {
                     flag = false;
                     break;
@@ -470,13 +467,13 @@ public class LevelLoader : MonoBehaviour
                 {
                     // Rebuilt for every letter and every placed word, so the cost grows with cells
                     // times letters times placed words.
-                    var t = letters[l].Select(t2 => new Point(t2.X, t2.Y)).ToArray();
-                    var idx = t.ToList().FindIndex(t2 => ((t2.X == a[i].X) && (t2.Y == a[i].Y)));
+                    var cells = letters[l].Select(t2 => new Point(t2.X, t2.Y)).ToArray();
+                    var idx = cells.ToList().FindIndex(t2 => ((t2.X == placement[i].X) && (t2.Y == placement[i].Y)));
                     if (idx != -1)
                     {
                         // Overlap is allowed only when shared letters are enabled and both letters
                         // match.
-                        if (!commonLetters || (a[i]._Letter != letters[l][idx]._Letter))
+                        if (!commonLetters || (placement[i]._Letter != letters[l][idx]._Letter))
                         {
                             flag = false;
                         }
@@ -485,7 +482,7 @@ public class LevelLoader : MonoBehaviour
             }
             if (flag)
             {
-                return a;
+                return placement;
             }
             lst.RemoveAt(point);
         }
@@ -498,16 +495,16 @@ public class LevelLoader : MonoBehaviour
     /// </summary>
     private char[,] From(Letter[][] grid, int length)
     {
-        var a = new char[length, length];
+        var matrix = new char[length, length];
         for (var i = 0; i < grid.Length; i++)
         {
-            var b = grid[i];
-            for (var j = 0; j < b.Length; j++)
+            var letters = grid[i];
+            for (var j = 0; j < letters.Length; j++)
             {
-                a[b[j].X, b[j].Y] = b[j]._Letter;
+                matrix[letters[j].X, letters[j].Y] = letters[j]._Letter;
             }
         }
-        return a;
+        return matrix;
     }
 
     /// <summary>
@@ -531,15 +528,15 @@ public class LevelLoader : MonoBehaviour
     private Point[] AllPoints(int length)
     {
         // Points are stored column-major: index i + j*length, so on a 9 grid (2, 1) is at 11.
-        var a = new Point[(int)Math.Pow(length, 2)];
+        var points = new Point[(int)Math.Pow(length, 2)];
         for (var i = 0; i < length; i++)
         {
             for (var j = 0; j < length; j++)
             {
-                a[i + (j * length)] = new Point(i, j);
+                points[i + (j * length)] = new Point(i, j);
             }
         }
-        return a;
+        return points;
     }
 
     /// <summary>
@@ -595,7 +592,7 @@ public class LevelLoader : MonoBehaviour
                     var num = 0;
                     var nextX = 0;
                     var nextY = 0;
-                    var f = false;
+                    var used = false;
                     var tried = 0;
                     do
                     {
@@ -603,7 +600,7 @@ public class LevelLoader : MonoBehaviour
                         // all four neighbours have been drawn and all are taken.
                         num = UnityEngine.Random.Range(0, 4);
                         tried |= 1 << num;
-                        f = false;
+                        used = false;
                         switch (num)
                         {
                             case 0:
@@ -627,13 +624,13 @@ public class LevelLoader : MonoBehaviour
                         {
                             if ((letterMatrix[j].X == nextX) && (letterMatrix[j].Y == nextY))
                             {
-                                f = true;
+                                used = true;
                                 break;
                             }
                         }
-                    } while (f && tried != 15);
+                    } while (used && tried != 15);
                     // Boxed in: the next step goes off the grid, so the caller rejects this path.
-                    if (f)
+                    if (used)
                         nextX = -1;
                     currentPoint.X = nextX;
                     currentPoint.Y = nextY;

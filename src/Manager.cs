@@ -32,7 +32,7 @@ public class Manager : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         lastVideo = 1;
 
         Tapsell.initialize("YOUR_TAPSELL_APP_KEY");
@@ -159,7 +159,7 @@ public class Manager : MonoBehaviour
                 Info res = userAccount.GetByUserName("Abnabat", SystemInfo.deviceUniqueIdentifier, "Password");
                 if (res.AccountNumber == 0)
                 {
-                    UserAccount_Insert tmp = userAccount.Create("Abnabat", SystemInfo.deviceModel, SystemInfo.deviceUniqueIdentifier, SystemInfo.deviceUniqueIdentifier, "Password");
+                    userAccount.Create("Abnabat", SystemInfo.deviceModel, SystemInfo.deviceUniqueIdentifier, SystemInfo.deviceUniqueIdentifier, "Password");
                     Info newRes = userAccount.GetByUserName("Abnabat", SystemInfo.deviceUniqueIdentifier, "Password");
                     GameStats.MyGlobal.AccountNumber = newRes.AccountNumber;
                     GameStats.SaveToDisk();

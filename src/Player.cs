@@ -403,7 +403,7 @@ public class Player : MonoBehaviour {
                     Manager.Instance.UseCoins(Manager.Instance.ShowCoinsPerHelpCount());
                     WordHelpTxt.text = NBidi.NBidi.LogicalToVisual(Words[0]);
                 } else {
-                    UnityAndroid.MakeToast("آبنبات کافی ندارید!", 0);
+                    UnityAndroid.MakeToast("آبنبات کافی ندارید!", Toast.LENGTH_SHORT);
                     this.OpenShop();
                 }
             } else {
@@ -429,7 +429,7 @@ public class Player : MonoBehaviour {
                 WordHelpTxt.text = NBidi.NBidi.LogicalToVisual(Words[0]);
                 Manager.Instance.SendGoogleAnalytic("Help.Level" + LevelNumber, "Help", "Help", 1);
             } else {
-                UnityAndroid.MakeToast("آبنبات کافی ندارید!", 0);
+                UnityAndroid.MakeToast("آبنبات کافی ندارید!", Toast.LENGTH_SHORT);
                 this.OpenShop();
             }
         }
@@ -448,7 +448,7 @@ public class Player : MonoBehaviour {
                 ThemeHelpTxt.text = NBidi.NBidi.LogicalToVisual(Theme);
                 this.ThemeHelpBtn.gameObject.SetActive(false);
             } else {
-                UnityAndroid.MakeToast("آبنبات کافی ندارید!", 0);
+                UnityAndroid.MakeToast("آبنبات کافی ندارید!", Toast.LENGTH_SHORT);
                 this.OpenShop();
             }
         }

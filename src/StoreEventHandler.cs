@@ -45,23 +45,23 @@ public class StoreEventHandler {
                 // Coins by pack: 1000, 2200, 6000 and 13000. The toast text repeats each amount,
                 // so change both together.
                 Manager.Instance.AddCoins(1000);
-                UnityAndroid.MakeToast("1000 تا آبنبات اضافه شد.", 0);
+                UnityAndroid.MakeToast("1000 تا آبنبات اضافه شد.", Toast.LENGTH_SHORT);
                 // Each purchase reports a value of 1, so analytics counts purchases, not coins.
                 Manager.Instance.SendGoogleAnalytic("Purchase.Package1", "Purchase", "Purchase", 1);
 				break;
             case "Abnabat_Pack2":
                 Manager.Instance.AddCoins(2200);
-                UnityAndroid.MakeToast("2200 تا آبنبات اضافه شد.", 0);
+                UnityAndroid.MakeToast("2200 تا آبنبات اضافه شد.", Toast.LENGTH_SHORT);
                 Manager.Instance.SendGoogleAnalytic("Purchase.Package2", "Purchase", "Purchase", 1);
 				break;
             case "Abnabat_Pack3":
                 Manager.Instance.AddCoins(6000);
-                UnityAndroid.MakeToast("6000 تا آبنبات اضافه شد.", 0);
+                UnityAndroid.MakeToast("6000 تا آبنبات اضافه شد.", Toast.LENGTH_SHORT);
                 Manager.Instance.SendGoogleAnalytic("Purchase.Package3", "Purchase", "Purchase", 1);
 				break;
             case "Abnabat_Pack4":
                 Manager.Instance.AddCoins(13000);
-                UnityAndroid.MakeToast("13000 تا آبنبات اضافه شد.", 0);
+                UnityAndroid.MakeToast("13000 تا آبنبات اضافه شد.", Toast.LENGTH_SHORT);
                 Manager.Instance.SendGoogleAnalytic("Purchase.Package4", "Purchase", "Purchase", 1);
 				break;
 		}
@@ -93,11 +93,11 @@ public class StoreEventHandler {
 	
 	public void onMarketPurchaseCancelled(PurchasableVirtualItem pvi){
         // A cancelled purchase only shows a toast and credits no coins.
-        UnityAndroid.MakeToast("خرید انجام نشد.", 1);
+        UnityAndroid.MakeToast("خرید انجام نشد.", Toast.LENGTH_LONG);
 	}
 	
 	public void onUnexpectedErrorInStore(string message){
-        UnityAndroid.MakeToast("خرید انجام نشد. دوباره تلاش کنید.", 1);
+        UnityAndroid.MakeToast("خرید انجام نشد. دوباره تلاش کنید.", Toast.LENGTH_LONG);
 	}
 	
 	public void onCurrencyBalanceChanged(VirtualCurrency virtualCurrency, int balance, int amountAdded) {

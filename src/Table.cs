@@ -358,31 +358,31 @@ public class Table : MonoBehaviour {
 				// AllDirections for the same TableDifficulty.
 				var direction = directions[directions.IndexOf((Direction)theDiff)];
 
-				var test = Construct(points[i], direction, word, length);
+				var placement = Construct(points[i], direction, word, length);
 
 				var success = true;
 
-				for(var j=0; j<test.Length; j++)
+				for(var j=0; j<placement.Length; j++)
 				{
 					// Construct walks off the grid freely, so every cell must be bounds-checked
 					// here before the overlap test.
-					if (test[j].X < 0 || test[j].X >= length || test[j].Y < 0 || test[j].Y >= length)
+					if (placement[j].X < 0 || placement[j].X >= length || placement[j].Y < 0 || placement[j].Y >= length)
 					{
 						success = false;break;
 					}
 
 					for(int k=0;k<letters.Length;k++)
 					{
-						var arr = letters[k].Select(t => new Point(t.X, t.Y)).ToArray();
+						var cells = letters[k].Select(t => new Point(t.X, t.Y)).ToArray();
 
-						var index = arr.ToList().FindIndex(t => t.X == test[j].X && t.Y == test[j].Y);
+						var index = cells.ToList().FindIndex(t => t.X == placement[j].X && t.Y == placement[j].Y);
 
 						if(index != -1)
 						{
 							// A cell already used by an earlier word is shared only when Common is
 							// set and both letters match; otherwise the placement fails for this
 							// point and direction.
-							if(!Common || test[j]._Letter != letters[k][index]._Letter)
+							if(!Common || placement[j]._Letter != letters[k][index]._Letter)
 							{
 								success = false;
 							}
@@ -392,7 +392,7 @@ public class Table : MonoBehaviour {
 
 				if(success)
 				{
-					return test;
+					return placement;
 				}
 
 				// After a direction fails at this point, all copies of its value are removed from
@@ -424,29 +424,26 @@ public class Table : MonoBehaviour {
 			//Get a random point
 			var i = UnityEngine.Random.Range(0, points.Count);
 
-			//Try different directions
-			var direction = dir;
-
-			var test = Construct(points[i], direction, word, length);
+			var placement = Construct(points[i], dir, word, length);
 
 			var success = true;
 
-			for(var j=0; j<test.Length; j++)
+			for(var j=0; j<placement.Length; j++)
 			{
-				if (test[j].X < 0 || test[j].X >= length || test[j].Y < 0 || test[j].Y >= length)
+				if (placement[j].X < 0 || placement[j].X >= length || placement[j].Y < 0 || placement[j].Y >= length)
 				{
 					success = false;break;
 				}
 
 				for(int k=0;k<letters.Length;k++)
 				{
-					var arr = letters[k].Select(t => new Point(t.X, t.Y)).ToArray();
+					var cells = letters[k].Select(t => new Point(t.X, t.Y)).ToArray();
 
-					var index = arr.ToList().FindIndex(t => t.X == test[j].X && t.Y == test[j].Y);
+					var index = cells.ToList().FindIndex(t => t.X == placement[j].X && t.Y == placement[j].Y);
 
 					if(index != -1)
 					{
-						if(!Common || test[j]._Letter != letters[k][index]._Letter)
+						if(!Common || placement[j]._Letter != letters[k][index]._Letter)
 						{
 							success = false;
 						}
@@ -456,7 +453,7 @@ public class Table : MonoBehaviour {
 
 			if(success)
 			{
-				return test;
+				return placement;
 			}
 
 			points.RemoveAt(i);
