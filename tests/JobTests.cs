@@ -16,7 +16,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job01_LoadingShowsProgressThenMenuAndCandiesLast()
+    public void LoadingShowsProgressThenMenuAndCandiesLast()
     {
         var folder = Game.NewSaveFolder();
         Game.Start(folder, seconds: 0);
@@ -35,7 +35,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job03_SoundButtonCyclesMusicAndSounds()
+    public void SoundButtonCyclesMusicAndSounds()
     {
         Game.Start();
         var music = Game.Get<AudioSource>("SoundManager");
@@ -50,7 +50,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job04_ShareSendsTheNextLevelToTelegram()
+    public void ShareSendsTheNextLevelToTelegram()
     {
         Game.Player(4);
         Assert.Contains("ActivityNotFoundException", Game.Do("tap LikeBtn"));
@@ -60,7 +60,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job05_AboutOpensEachLinkAndCloses()
+    public void AboutOpensEachLinkAndCloses()
     {
         Game.Start();
         Assert.Contains("[AboutCamera]", Game.Screen("tap AboutBtn"));
@@ -72,7 +72,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job06_RateStarAfterTenLevelsUntilRated()
+    public void RateStarAfterTenLevelsUntilRated()
     {
         Game.Player(10);
         Assert.Contains("RateStar", Game.Show());
@@ -82,7 +82,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job07_MenuVideoGivesACandy()
+    public void MenuVideoGivesACandy()
     {
         Game.Start();
         var log = Game.Do("tap VideoBtn", "tap WatchBtn");
@@ -92,7 +92,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job08_PromoGivesCandiesOnceForTheInstall()
+    public void PromoGivesCandiesOnceForTheInstall()
     {
         Game.Player(20);
         Assert.Contains("InstallBtn", Game.Screen("tap JoorinoAngel"));
@@ -105,7 +105,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job08_InstallFoundAtStartIsOnlyRecorded()
+    public void InstallFoundAtStartIsOnlyRecorded()
     {
         Game.Start(Game.Player(20), installed: "com.gallavan.jangoolak");
         Assert.Equal(20, Game.Candies);
@@ -113,7 +113,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job09_LevelMapMarksProgressAndOpensOnlyUnlockedLevels()
+    public void LevelMapMarksProgressAndOpensOnlyUnlockedLevels()
     {
         Game.Player(3);
         var show = Game.Screen("tap StartBtn", "wait 2");
@@ -126,7 +126,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_PlayingTheNextLevelFindsWordsAndUnlocksTheNext()
+    public void PlayingTheNextLevelFindsWordsAndUnlocksTheNext()
     {
         var folder = Game.Player(1);
         Tapsell.SetAdAvailable(Scenes.InGameAdZone, false);
@@ -157,7 +157,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_WordHintCostsCandiesOrOffersAVideo()
+    public void WordHintCostsCandiesOrOffersAVideo()
     {
         Game.Player(1);
         Game.Do("tap StartBtn", "tap Level2", "wait 1");
@@ -176,7 +176,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12_PauseResumesOrLeavesToTheMap()
+    public void PauseResumesOrLeavesToTheMap()
     {
         Game.Player(1);
         Game.Do("tap StartBtn", "tap Level2", "wait 1");
@@ -188,7 +188,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job13_TutorialPagesThenPlay()
+    public void TutorialPagesThenPlay()
     {
         Game.Start();
         var show = Game.Screen("tap StartBtn", "tap Level1", "wait 1");
@@ -202,7 +202,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14_TelegramAndVideoPopUpsAfterALevel()
+    public void TelegramAndVideoPopUpsAfterALevel()
     {
         Game.Player(16);
         Game.Do("tap StartBtn", "tap Level17", "wait 1");
@@ -222,7 +222,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job15_ShopPurchasesAreCancelledUnlessPaid()
+    public void ShopPurchasesAreCancelledUnlessPaid()
     {
         Game.Start();
         Assert.Contains("Toast: خرید انجام نشد.", Game.Do("tap ShopBtn", "tap Item1"));
@@ -237,7 +237,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job20_ReOpenGameOpensTheLevelOrTheMap()
+    public void ReOpenGameOpensTheLevelOrTheMap()
     {
         Game.Start();
         Assert.Contains(Visual("(3 کلمه)"), Game.Screen("send Manager ReOpenGame 5"));
@@ -245,7 +245,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job21_AndroidIntentsStartActivities()
+    public void AndroidIntentsStartActivities()
     {
         Game.Start();
         UnityAndroid.Intent.Action_View("/sdcard/a.png", "image");
@@ -261,7 +261,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job22_TapsellSettingsKeepTheLatestVersion()
+    public void TapsellSettingsKeepTheLatestVersion()
     {
         Assert.Equal("3.0.30", TapsellSettings.getPluginVersion());
         Assert.Null(TapsellSettings.getLatestPluginVersion());
@@ -282,7 +282,7 @@ public class JoinTests
     }
 
     [Fact]
-    public void Job16_EditorChecksThenSavesThePuzzleLocally()
+    public void EditorChecksThenSavesThePuzzleLocally()
     {
         Game.Start();
         var show = Game.Screen("tap StartBtn", "tap EditorBtn");
@@ -315,7 +315,7 @@ public class JoinTests
     }
 
     [Fact]
-    public void Job16_EditorRefusesWordsThatCannotFit()
+    public void EditorRefusesWordsThatCannotFit()
     {
         Game.Start();
         Game.Do("tap StartBtn", "tap EditorBtn");
@@ -329,7 +329,7 @@ public class JoinTests
     }
 
     [Fact]
-    public void Job17_TheSavedPuzzleIsPlayed()
+    public void TheSavedPuzzleIsPlayed()
     {
         var folder = Game.NewSaveFolder();
         Game.Start(folder);
@@ -343,7 +343,7 @@ public class JoinTests
     }
 
     [Fact]
-    public void Job19_TableMakesAGridOfItsWordsForItsDifficulty()
+    public void TableMakesAGridOfItsWordsForItsDifficulty()
     {
         foreach (var difficulty in new[] { 1, 9 })
         {

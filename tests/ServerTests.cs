@@ -47,7 +47,7 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
-    public void Job02_ANewPlayerGetsAnAccountThatARestartFinds()
+    public void ANewPlayerGetsAnAccountThatARestartFinds()
     {
         Server();
         var folder = Game.NewSaveFolder();
@@ -64,7 +64,7 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
-    public void Job02_ANewerVersionWithTheFlagForcesTheUpdate()
+    public void ANewerVersionWithTheFlagForcesTheUpdate()
     {
         Server("2.0", "1");
         Game.Start();
@@ -78,7 +78,7 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
-    public void Job16_18_TheEditorSavesOnlineAndLoadTestPrintsIt()
+    public void TheEditorSavesOnlineAndLoadTestPrintsIt()
     {
         Server();
         Game.Start();
